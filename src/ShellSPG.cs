@@ -1,0 +1,130 @@
+using UnityEngine;
+
+public class ShellSPG : MonoBehaviour
+{
+    public Transform target;
+
+    private float bspeed = 70f;
+
+    public float angle;
+
+    public InfoTank infoTank;
+
+    private float damageKoef = 0.5f;
+
+    public bool isPlane = false;
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (target)
+        {
+            var point = target.GetComponent<BoxCollider>().bounds.center;
+            if (!isPlane)
+            {
+                var p1 = point;
+                p1.y = p1.y = (0);
+                var p2 = transform.position;
+                p2.y = p2.y = (0);
+
+                var distance = Vector3.Distance(p1, p2);
+
+                transform.forward = Vector3.Lerp(transform.forward, point - transform.position, Time.deltaTime * 200f / Mathf.Pow(distance, 2));
+                transform.Translate(Vector3.forward * Time.deltaTime * bspeed);
+            }
+            else
+            {
+                transform.position = Vector3.MoveTowards(transform.position, point, Time.deltaTime * bspeed);
+            }
+        }
+    }
+
+    void OnCollisionEnter(Collision other)
+    {
+        var battleController = GameObject.Find("Canvas").GetComponent<BattleController>();
+        if (other.gameObject.tag == "Tank")
+        {
+            BaseTank tank = other.gameObject.GetComponent<BaseTank>();
+            if (tank.battleTank.isDead)
+                return;
+            
+                if (tank.guiHPBar)
+                {
+                    int damage = 0;
+                    if (!isPlane)
+                    {
+                        damage = tank.battleTank.applyDamage((int)(infoTank.damage * damageKoef + infoTank.damage * UnityEngine.Random.Range(-0.1f, 0.1f)));
+                    }
+                    else
+                    {
+                        int dg = Game.getPlaneDamage(Game.CurrentTankTypeCampaign.aviation);
+                        damage = tank.battleTank.applyDamage(dg + (int)(dg * UnityEngine.Random.Range(-0.1f, 0.1f)));
+                    }
+
+                    battleController.cash += (int)(damage * 1.6f * tank.battleTank.infoTank.level);
+                    tank.guiHPBar.hitDamage(damage);
+                }
+                if (tank.battleTank.isDead)
+                {
+                    tank.onDeath();
+                if (tank.battleTank.team != 1)
+                {
+                    battleController.destroyedTanks++;
+                    Game.instance.incrementKilledTanks();
+                }
+                }
+                if (isPlane && !tank.battleTank.isDead)
+                {
+                    var contact = (GameObject)Instantiate(BaseTank.CONTACT);
+                    contact.transform.position = transform.position;
+                battleController.audioSource.clip = BaseTank.DEATH_AUDIO;
+                }
+                else
+                    battleController.audioSource.clip = BaseTank.ARMORHIT;
+            if (Game.isSound)
+                battleController.audioSource.Play();
+                Destroy(gameObject);
+        }
+        else
+        {
+            var contact = (GameObject)Instantiate(BaseTank.CONTACT);
+            contact.transform.position = transform.position;
+            battleController.audioSource.clip = BaseTank.DEATH_AUDIO;
+        }
+        if (Game.isSound)
+            battleController.audioSource.Play();
+        Destroy(gameObject);
+    }
+
+    void OnTriggerEnter(Collider other)
+    {
+        var battleController = GameObject.Find("Canvas").GetComponent<BattleController>();
+        Base obj = other.gameObject.GetComponent<Base>();
+        if (obj != null && isPlane)
+        {
+            if (obj.guiHPBar)
+            {
+                int damage = 0;
+                    int dg = Game.getPlaneDamage(Game.CurrentTankTypeCampaign.aviation);
+                    damage = obj.destroyable.applyDamage(dg + (int)(dg * UnityEngine.Random.Range(-0.1f, 0.1f)));
+
+                    battleController.cash += (int)(damage * 0.8f * Game.currentLevel);
+                    obj.guiHPBar.hitDamage(damage);
+            }
+            if (obj.destroyable.isDead)
+            {
+                obj.onDeath();
+                BaseTank tank = other.gameObject.GetComponent<BaseTank>();
+            }
+            battleController.audioSource.clip = BaseTank.ARMORHIT;
+            if (Game.isSound)
+                battleController.audioSource.Play();
+            Destroy(gameObject);
+        }
+    }
+}
