@@ -130,9 +130,6 @@ public class Game : MonoBehaviour {
 
 
 		encriptor = new DESEncryption();
-		// Runs after instance is set, because updateStars reads Game.instance. The campaigns list
-		// is still empty at this point, so stars reads 0 until the next call.
-		updateStars();
 		if (PlayerPrefs.HasKey("premium")) {
 			string code;
 			encriptor.TryDecrypt(PlayerPrefs.GetString("premium"), SystemInfo.deviceUniqueIdentifier.ToString(), out code);
@@ -207,6 +204,8 @@ public class Game : MonoBehaviour {
 		} else {
 			firstInitialise();
 		}
+		// Runs once the campaigns are loaded or created, because the stars are summed over them.
+		updateStars();
 	}
 
 	public void resetAll() {

@@ -13,8 +13,8 @@ public class TankContainer : MonoBehaviour {
 	/// the resource is missing, the container stays empty and unrotated.
 	/// </summary>
 	public void setTank(Tank tank) {
-		if (tankGO != null) {
-			Destroy(tankGO);
+		if (this.tankGO != null) {
+			Destroy(this.tankGO);
 		}
 		this.tank = tank;
 		string path = "Tanks/" + Game.getCampName(tank.infoTank.campaign) + "/";

@@ -1,0 +1,3 @@
+public class StateController {
+	public static STATE state;
+}
