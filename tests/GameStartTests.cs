@@ -1,0 +1,22 @@
+using UnityEngine;
+using Xunit;
+
+public class GameStartTests {
+	[Fact]
+	public void newProfileStartsGermanyWithTwoTankTypes() {
+		World.start();
+		Assert.Single(Game.instance.campaigns);
+		Assert.Equal(63, Game.instance.infoTanks.Count);
+		Campaign campaign = Game.instance.campaigns[0];
+		Assert.Equal(CAMPAIGN.GERMANY, campaign.campaignType);
+		Assert.Equal(2, campaign.tankTypeCampaigns.Count);
+		foreach (TankTypeCampaign t in campaign.tankTypeCampaigns) {
+			Assert.Equal(50, t.cash);
+			Assert.Single(t.levels);
+			Assert.Equal(131, t.artillery.id);
+			Assert.All(t.tanks, tank => Assert.Equal(tank.infoTank.level == 1 ? 1 : 0, tank.isOpen));
+		}
+		Assert.True(Game.isMusic);
+		Assert.Equal("50", GameObject.Find("BeforeBattle").GetComponent<BeforeBattle>().cashT.text);
+	}
+}
