@@ -1,4 +1,6 @@
+using System.Globalization;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class GameStartTests {
@@ -18,5 +20,35 @@ public class GameStartTests {
 		}
 		Assert.True(Game.isMusic);
 		Assert.Equal("50", GameObject.Find("BeforeBattle").GetComponent<BeforeBattle>().cashT.text);
+	}
+
+	[Fact]
+	public void secondGameCopyDestroysItself() {
+		World.start();
+		Game first = Game.instance;
+		SceneManager.LoadScene(0);
+		BattleHost.frame();
+		Assert.Same(first, Game.instance);
+		Assert.Single(Object.FindObjectsOfType<Game>());
+	}
+
+	[Fact]
+	public void russianTextsAndSilencedSoundFromPrefs() {
+		World.start();
+		PlayerPrefs.SetInt("music", 0);
+		PlayerPrefs.SetInt("sound", 0);
+		PlayerPrefs.Save();
+		CultureInfo culture = CultureInfo.CurrentUICulture;
+		try {
+			foreach (string name in new string[] { "ru", "be", "uk" }) {
+				CultureInfo.CurrentUICulture = new CultureInfo(name);
+				World.start(false);
+				Assert.Equal("Танк", Game.getTankType(1));
+				Assert.False(Game.isMusic);
+				Assert.False(Game.isSound);
+			}
+		} finally {
+			CultureInfo.CurrentUICulture = culture;
+		}
 	}
 }
