@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 public class BattleTests {
-	public static Tank tank(int id, int grade = 0) {
+	internal static Tank tank(int id, int grade = 0) {
 		Tank t = new Tank();
 		t.id = id;
 		t.infoTank = Game.getInfoTank(id);
@@ -13,7 +13,7 @@ public class BattleTests {
 	}
 
 	/// <summary>A tank made at its team's base as the widget or the wave timer makes it, then a frame: it enters the activator.</summary>
-	public static BaseTank make(BattleController bc, int id, int team, int grade = 0) {
+	internal static BaseTank make(BattleController bc, int id, int team, int grade = 0) {
 		bc.createTank(tank(id, grade), team);
 		BattleHost.frame();
 		BaseTank[] all = Object.FindObjectsOfType<BaseTank>();
@@ -21,7 +21,7 @@ public class BattleTests {
 	}
 
 	/// <summary>A shell fired by the tank, delivered by the host on the next frame to what the tank aims at.</summary>
-	public static void fire(BaseTank from) {
+	internal static void fire(BaseTank from) {
 		GameObject shell = Object.Instantiate(Resources.Load<GameObject>("Tanks/shell/Shell"));
 		shell.GetComponent<Shell>().battleTank = from.battleTank;
 		BattleHost.frame();
