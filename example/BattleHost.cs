@@ -100,7 +100,13 @@ public static class BattleHost {
 	/// A shell meets what it was fired at: a base's trigger, a tank's hull, or the ground.
 	/// </summary>
 	public static void hit(GameObject shell, Transform target, BattleController bc) {
-		Debug.Log(shell.name.Replace("(Clone)", "") + " hits " + (target != null ? target.name.Replace("(Clone)", "") : "the ground"));
+		ShellSPG shellSPG = shell.GetComponent<ShellSPG>();
+		string from = shellSPG == null ? "A tank's shell" : (shellSPG.isPlane ? "The plane's bomb" : "An artillery shell");
+		string to = target == null ? "the ground" : target.name;
+		if (target != null && target.GetComponent<Base>() != null) {
+			to = target.GetComponent<Base>().team == 1 ? "the player's base" : "the enemy base";
+		}
+		Debug.Log(from + " hits " + to);
 		if (target != null && target.GetComponent<Base>() != null) {
 			shell.SendMessage("OnTriggerEnter", target.GetComponent<Collider>());
 		} else {
