@@ -37,10 +37,15 @@ namespace UnityEngine {
 
 	public static class SystemInfo {
 		/// <summary>A stable id of this machine: its machine id where the system has one, else its name.</summary>
+		private static string id;
+
 		public static string deviceUniqueIdentifier {
 			get {
-				string id = File.Exists("/etc/machine-id") ? File.ReadAllText("/etc/machine-id").Trim() : string.Empty;
-				return id.Length > 0 ? id : Environment.MachineName;
+				if (id == null) {
+					id = File.Exists("/etc/machine-id") ? File.ReadAllText("/etc/machine-id").Trim() : string.Empty;
+					if (id.Length == 0) id = Environment.MachineName;
+				}
+				return id;
 			}
 		}
 	}

@@ -92,10 +92,6 @@ namespace UnityEngine {
 			if (m <= maxDistanceDelta || m == 0) return target;
 			return current + d / m * maxDistanceDelta;
 		}
-
-		public override string ToString() {
-			return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z);
-		}
 	}
 
 	public struct Quaternion {
