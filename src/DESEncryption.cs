@@ -74,7 +74,9 @@ public class DESEncryption : IEncryption
                 using (CryptoStream cs = new CryptoStream(msEncrypted, DES.CreateDecryptor(encryptKey, IV), CryptoStreamMode.Read))
                 {
 
-                    using (StreamReader reader = new StreamReader(cs))
+                    // A wrong password can still pass the padding check; its bytes are then
+                    // rarely valid UTF-8, so strict decoding throws and the decryption fails.
+                    using (StreamReader reader = new StreamReader(cs, new UTF8Encoding(false, true)))
                     {
                         plainText = reader.ReadToEnd();
                         return true;

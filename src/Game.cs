@@ -137,11 +137,10 @@ public class Game : MonoBehaviour {
 		} else {
 			_isPremium = B64X.Encode(string.Empty);
 		}
-		// Kills and scores are checked through the killedTanks key alone. saveGame always writes
-		// the two keys together.
-		if (PlayerPrefs.HasKey("killedTanks")) {
-			string savedData;
-			encriptor.TryDecrypt(PlayerPrefs.GetString("killedTanks"), SystemInfo.deviceUniqueIdentifier.ToString(), out savedData);
+		// Kills and scores are checked through the killedTanks key alone, which must decrypt on this
+		// device. saveGame always writes the two keys together.
+		string savedData;
+		if (PlayerPrefs.HasKey("killedTanks") && encriptor.TryDecrypt(PlayerPrefs.GetString("killedTanks"), SystemInfo.deviceUniqueIdentifier.ToString(), out savedData)) {
 			_killedTanks = B64X.Encode(savedData);
 			encriptor.TryDecrypt(PlayerPrefs.GetString("scores"), SystemInfo.deviceUniqueIdentifier.ToString(), out savedData);
 			_scores = B64X.Encode(savedData);
@@ -152,9 +151,8 @@ public class Game : MonoBehaviour {
 
 
 
-		if (PlayerPrefs.HasKey(key)) {
-			string savedData;
-			encriptor.TryDecrypt(PlayerPrefs.GetString(key), SystemInfo.deviceUniqueIdentifier.ToString(), out savedData);
+		// A profile that does not decrypt on this device is replaced by a new one.
+		if (PlayerPrefs.HasKey(key) && encriptor.TryDecrypt(PlayerPrefs.GetString(key), SystemInfo.deviceUniqueIdentifier.ToString(), out savedData)) {
 			JSONNode parent = JSON.Parse(savedData);
 
 			//campaigns

@@ -45,12 +45,16 @@ public class ProfileTests {
 	}
 
 	[Fact]
-	public void premiumFromAnotherDeviceIsIgnored() {
+	public void dataFromAnotherDeviceStartsANewProfile() {
 		World.start();
-		PlayerPrefs.SetString("premium", otherDeviceTrue);
+		foreach (string key in new string[] { "premium", "profile", "killedTanks", "scores" }) {
+			PlayerPrefs.SetString(key, otherDeviceTrue);
+		}
 		PlayerPrefs.Save();
 		World.start(false);
 		Assert.False(Game.isPremium);
+		Assert.Single(Game.instance.campaigns);
+		Assert.Equal(0, Game.killedTanks);
 	}
 
 	[Fact]
@@ -255,7 +259,7 @@ public class ProfileTests {
 		Assert.Equal("{\"cash\":\"Танк 50\"}", text);
 		Assert.True(des.TryDecrypt(otherDeviceTrue, "other-device", out text));
 		Assert.Equal("true", text);
-		Assert.False(des.TryDecrypt(otherDeviceTrue, "device", out text));
+		Assert.False(des.TryDecrypt(otherDeviceTrue, "device-125", out text));
 		Assert.Equal("", text);
 		Assert.False(des.TryDecrypt(otherDeviceTrue.Substring(0, 20), "other-device", out text));
 		Assert.Equal("", text);
