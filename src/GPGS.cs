@@ -131,8 +131,8 @@ public class GPGS : MonoBehaviour
 		achievement = ((PlayGamesPlatform)Social.Active).GetAchievement("ACHIEVEMENT_KILLS_1_ID");
 		if (!achievement.IsUnlocked)
 		{
-			// The kill gap comes from the first kill achievement alone and is added unchanged to
-			// the second and third, each only while the one before it is still locked.
+			// Each kill achievement gets the gap to its own steps while it is locked, whether or
+			// not the others are unlocked.
 			int num2 = Game.killedTanks - achievement.CurrentSteps;
 			if (num2 > 0)
 			{
@@ -147,36 +147,44 @@ public class GPGS : MonoBehaviour
 						Debug.Log("Error ACHIEVEMENT_KILLS_1_ID");
 					}
 				});
-				achievement = ((PlayGamesPlatform)Social.Active).GetAchievement("ACHIEVEMENT_KILLS_2_ID");
-				if (!achievement.IsUnlocked)
+			}
+		}
+		achievement = ((PlayGamesPlatform)Social.Active).GetAchievement("ACHIEVEMENT_KILLS_2_ID");
+		if (!achievement.IsUnlocked)
+		{
+			int num2 = Game.killedTanks - achievement.CurrentSteps;
+			if (num2 > 0)
+			{
+				PlayGamesPlatform.Instance.IncrementAchievement("ACHIEVEMENT_KILLS_2_ID", num2, delegate(bool success)
 				{
-					PlayGamesPlatform.Instance.IncrementAchievement("ACHIEVEMENT_KILLS_2_ID", num2, delegate(bool success)
+					if (success)
 					{
-						if (success)
-						{
-							Debug.Log("Success ACHIEVEMENT_KILLS_2_ID");
-						}
-						else
-						{
-							Debug.Log("Error ACHIEVEMENT_KILLS_2_ID");
-						}
-					});
-					achievement = ((PlayGamesPlatform)Social.Active).GetAchievement("ACHIEVEMENT_KILLS_3_ID");
-					if (!achievement.IsUnlocked)
-					{
-						PlayGamesPlatform.Instance.IncrementAchievement("ACHIEVEMENT_KILLS_3_ID", num2, delegate(bool success)
-						{
-							if (success)
-							{
-								Debug.Log("Success ACHIEVEMENT_KILLS_3_ID");
-							}
-							else
-							{
-								Debug.Log("Error ACHIEVEMENT_KILLS_3_ID");
-							}
-						});
+						Debug.Log("Success ACHIEVEMENT_KILLS_2_ID");
 					}
-				}
+					else
+					{
+						Debug.Log("Error ACHIEVEMENT_KILLS_2_ID");
+					}
+				});
+			}
+		}
+		achievement = ((PlayGamesPlatform)Social.Active).GetAchievement("ACHIEVEMENT_KILLS_3_ID");
+		if (!achievement.IsUnlocked)
+		{
+			int num2 = Game.killedTanks - achievement.CurrentSteps;
+			if (num2 > 0)
+			{
+				PlayGamesPlatform.Instance.IncrementAchievement("ACHIEVEMENT_KILLS_3_ID", num2, delegate(bool success)
+				{
+					if (success)
+					{
+						Debug.Log("Success ACHIEVEMENT_KILLS_3_ID");
+					}
+					else
+					{
+						Debug.Log("Error ACHIEVEMENT_KILLS_3_ID");
+					}
+				});
 			}
 		}
 		string text = string.Empty;

@@ -171,14 +171,15 @@ public class ProfileTests {
 		Assert.Equal(1, steps("ACHIEVEMENT_STARS_ID"));
 		Assert.Equal(2, steps("ACHIEVEMENT_KILLS_3_ID"));
 		Assert.Equal(0, steps("ACHIEVEMENT_CAMPAIGN_GERMANY_ID"));
+		Social.ReportProgress("ACHIEVEMENT_KILLS_1_ID", 100.0, null);
 		PlayGamesPlatform.Instance.SignOut();
 		Game.instance.incrementKilledTanks();
 		Game.instance.addScores(5);
 		GPGS.instance.afterBattle();
-		Assert.Equal(2, steps("ACHIEVEMENT_KILLS_1_ID"));
+		Assert.Equal(2, steps("ACHIEVEMENT_KILLS_2_ID"));
 		Assert.Equal(10, PlayGamesPlatform.Instance.GetScore("LEADERBOARD_SCORES_ID"));
 		GPGS.showAchievements();
-		Assert.Equal(3, steps("ACHIEVEMENT_KILLS_1_ID"));
+		Assert.Equal(new int[] { 2, 3, 3 }, new int[] { steps("ACHIEVEMENT_KILLS_1_ID"), steps("ACHIEVEMENT_KILLS_2_ID"), steps("ACHIEVEMENT_KILLS_3_ID") });
 		Assert.Equal(15, PlayGamesPlatform.Instance.GetScore("LEADERBOARD_SCORES_ID"));
 		PlayGamesPlatform.Instance.SignOut();
 		GPGS.showLeaderboard();
