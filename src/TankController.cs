@@ -167,16 +167,18 @@ public class TankController : MonoBehaviour
             if (deathMaterial.color.a <= 0)
                 Destroy(gameObject);
         }
+        // The gun turns about x alone, so localRotation.x is cos(a / 2) for its x angle a as
+        // Unity reads it on the raised side: 270 level, 350 raised 80 degrees.
         if (gunMoveDirection > 0)
         {
-            if (gun.localRotation.x > maxAngle / 180 * Mathf.PI)
+            if (gun.localRotation.x > Mathf.Cos(maxAngle / 360 * Mathf.PI))
             {
                 gun.Rotate(new Vector3(-10 * Time.deltaTime, 0, 0));
             }
         }
         else if (gunMoveDirection < 0)
         {
-            if (gun.localRotation.x < minAngle / 180 * Mathf.PI)
+            if (gun.localRotation.x < Mathf.Cos(minAngle / 360 * Mathf.PI))
             {
                 gun.Rotate(new Vector3(10 * Time.deltaTime, 0, 0));
             }
@@ -236,7 +238,7 @@ public class TankController : MonoBehaviour
 
     void updateWheels(float accel)
     {
-        float dt = Time.fixedDeltaTime;
+        float dt = Time.deltaTime;
 
         float rpm = CalculateSmoothRpm(wheelDatas);
 
@@ -252,11 +254,10 @@ public class TankController : MonoBehaviour
             d.wheelTransform.localRotation = Quaternion.Euler(d.rotation, d.startWheelAngle.y, d.startWheelAngle.z);
             calculateMotorForce(d.col, accel);
         }
+        float trackOffsetTmp = Mathf.Repeat(trackTextureOffset + dt * rpm * trackTextureSpeed / 60.0f, 1f);
+        trackTextureOffset = trackOffsetTmp;
         foreach (Transform track in tracks)
         {
-            float trackOffsetTmp = Mathf.Repeat(trackTextureOffset + dt * rpm * trackTextureSpeed / 60.0f, 1f);
-            trackTextureOffset = trackOffsetTmp;
-
             track.GetComponent<Renderer>().material.SetTextureOffset("_MainTex", new Vector2(0, -trackTextureOffset));
         }
         magnitude = GetComponent<Rigidbody>().velocity.magnitude;

@@ -25,6 +25,14 @@ public class FightTests {
 		World.run(3);
 		Assert.Equal(z, p1.transform.position.z);
 		Assert.InRange(z - p2.transform.position.z, 15f, 16f);
+		Transform gun = p1.GetComponent<TankController>().gun;
+		aim = bc.enemyBase.GetComponent<BoxCollider>().bounds.center + new Vector3(0, 0.2f, 0) - gun.position;
+		Assert.InRange(Vector3.Angle(-gun.up, aim), 0f, 0.6f);
+		BaseTank e = BattleTests.make(bc, 221, 2);
+		e.transform.position = new Vector3(0, 0, z + 10);
+		World.run(2);
+		Assert.Same(e.transform, p1.target);
+		Assert.InRange((-gun.up).y, -0.01f, 0.01f);
 	}
 
 	[Fact]
