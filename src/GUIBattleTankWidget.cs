@@ -23,6 +23,10 @@ public class GUIBattleTankWidget : MonoBehaviour {
 	private static bool isSleep;
 
 	private static float counter = 2f;
+	/// <summary>
+	/// The frame whose time the counter holds, so it advances once a frame however many widgets update.
+	/// </summary>
+	private static int counterFrame;
 
 	// Use this for initialization
 	public void init(Tank pTank) {
@@ -90,7 +94,10 @@ public class GUIBattleTankWidget : MonoBehaviour {
 				}
 			}
 			if (counter < 1.4f && isSleep) {
-				counter += Time.deltaTime;
+				if (counterFrame != Time.frameCount) {
+					counterFrame = Time.frameCount;
+					counter += Time.deltaTime;
+				}
 				if (bc.perfomance >= tank.infoTank.perCost) {
 					overLayImage.fillAmount = 1f;
 				}

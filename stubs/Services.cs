@@ -12,6 +12,7 @@ namespace UnityEngine {
 		public static float fixedDeltaTime = 0.02f;
 		public static float deltaTime = 0.02f;
 		public static float timeScale = 1f;
+		public static int frameCount;
 	}
 
 	public static class Debug {
