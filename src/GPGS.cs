@@ -53,7 +53,7 @@ public class GPGS : MonoBehaviour
 	{
 		if (Game.isPremium && Social.localUser.authenticated)
 		{
-			int num = 0;
+			int maxedItems = 0;
 			foreach (Campaign campaign in Game.instance.campaigns)
 			{
 				foreach (TankTypeCampaign tankTypeCampaign in campaign.tankTypeCampaigns)
@@ -64,24 +64,24 @@ public class GPGS : MonoBehaviour
 						// performance each count at 7.
 						if (tank.grade == 3)
 						{
-							num++;
+							maxedItems++;
 						}
 					}
 					if (tankTypeCampaign.artillery.level == 7)
 					{
-						num++;
+						maxedItems++;
 					}
 					if (tankTypeCampaign.factory == 7)
 					{
-						num++;
+						maxedItems++;
 					}
 					if (tankTypeCampaign.aviation == 7)
 					{
-						num++;
+						maxedItems++;
 					}
 					if (tankTypeCampaign.perfomance == 7)
 					{
-						num++;
+						maxedItems++;
 					}
 				}
 			}
@@ -90,10 +90,10 @@ public class GPGS : MonoBehaviour
 			{
 				// Achievement steps only move up, so only the gap between the recount and the
 				// server's steps is sent; e.g. 9 maxed items against 6 steps sends 3.
-				int num2 = num - achievement.CurrentSteps;
-				if (num2 > 0)
+				int gap = maxedItems - achievement.CurrentSteps;
+				if (gap > 0)
 				{
-					PlayGamesPlatform.Instance.IncrementAchievement("ACHIEVEMENT_UPGRADES_ID", num2, delegate
+					PlayGamesPlatform.Instance.IncrementAchievement("ACHIEVEMENT_UPGRADES_ID", gap, delegate
 					{
 					});
 				}
@@ -112,10 +112,10 @@ public class GPGS : MonoBehaviour
 		Achievement achievement = ((PlayGamesPlatform)Social.Active).GetAchievement("ACHIEVEMENT_STARS_ID");
 		if (!achievement.IsUnlocked)
 		{
-			int num = Game.stars - achievement.CurrentSteps;
-			if (num > 0)
+			int gap = Game.stars - achievement.CurrentSteps;
+			if (gap > 0)
 			{
-				PlayGamesPlatform.Instance.IncrementAchievement("ACHIEVEMENT_STARS_ID", num, delegate(bool success)
+				PlayGamesPlatform.Instance.IncrementAchievement("ACHIEVEMENT_STARS_ID", gap, delegate(bool success)
 				{
 					if (success)
 					{
@@ -133,10 +133,10 @@ public class GPGS : MonoBehaviour
 		{
 			// Each kill achievement gets the gap to its own steps while it is locked, whether or
 			// not the others are unlocked.
-			int num2 = Game.killedTanks - achievement.CurrentSteps;
-			if (num2 > 0)
+			int gap = Game.killedTanks - achievement.CurrentSteps;
+			if (gap > 0)
 			{
-				PlayGamesPlatform.Instance.IncrementAchievement("ACHIEVEMENT_KILLS_1_ID", num2, delegate(bool success)
+				PlayGamesPlatform.Instance.IncrementAchievement("ACHIEVEMENT_KILLS_1_ID", gap, delegate(bool success)
 				{
 					if (success)
 					{
@@ -152,10 +152,10 @@ public class GPGS : MonoBehaviour
 		achievement = ((PlayGamesPlatform)Social.Active).GetAchievement("ACHIEVEMENT_KILLS_2_ID");
 		if (!achievement.IsUnlocked)
 		{
-			int num2 = Game.killedTanks - achievement.CurrentSteps;
-			if (num2 > 0)
+			int gap = Game.killedTanks - achievement.CurrentSteps;
+			if (gap > 0)
 			{
-				PlayGamesPlatform.Instance.IncrementAchievement("ACHIEVEMENT_KILLS_2_ID", num2, delegate(bool success)
+				PlayGamesPlatform.Instance.IncrementAchievement("ACHIEVEMENT_KILLS_2_ID", gap, delegate(bool success)
 				{
 					if (success)
 					{
@@ -171,10 +171,10 @@ public class GPGS : MonoBehaviour
 		achievement = ((PlayGamesPlatform)Social.Active).GetAchievement("ACHIEVEMENT_KILLS_3_ID");
 		if (!achievement.IsUnlocked)
 		{
-			int num2 = Game.killedTanks - achievement.CurrentSteps;
-			if (num2 > 0)
+			int gap = Game.killedTanks - achievement.CurrentSteps;
+			if (gap > 0)
 			{
-				PlayGamesPlatform.Instance.IncrementAchievement("ACHIEVEMENT_KILLS_3_ID", num2, delegate(bool success)
+				PlayGamesPlatform.Instance.IncrementAchievement("ACHIEVEMENT_KILLS_3_ID", gap, delegate(bool success)
 				{
 					if (success)
 					{
@@ -187,20 +187,20 @@ public class GPGS : MonoBehaviour
 				});
 			}
 		}
-		string text = string.Empty;
+		string campaignAchievementId = string.Empty;
 		int numCompletedLevels = 0;
 		if (Game.CurrentCampaign != null)
 		{
 			switch (Game.CurrentCampaign.campaignType)
 			{
 			case CAMPAIGN.GERMANY:
-				text = "ACHIEVEMENT_CAMPAIGN_GERMANY_ID";
+				campaignAchievementId = "ACHIEVEMENT_CAMPAIGN_GERMANY_ID";
 				break;
 			case CAMPAIGN.USA:
-				text = "ACHIEVEMENT_CAMPAIGN_USA_ID";
+				campaignAchievementId = "ACHIEVEMENT_CAMPAIGN_USA_ID";
 				break;
 			case CAMPAIGN.USSR:
-				text = "ACHIEVEMENT_CAMPAIGN_USSR_ID";
+				campaignAchievementId = "ACHIEVEMENT_CAMPAIGN_USSR_ID";
 				break;
 			}
 			foreach (TankTypeCampaign tankTypeCampaign in Game.CurrentCampaign.tankTypeCampaigns)
@@ -218,15 +218,15 @@ public class GPGS : MonoBehaviour
 		}
 		// Campaign types outside the three cases leave the id empty and skip the campaign
 		// achievement.
-		if (text != string.Empty)
+		if (campaignAchievementId != string.Empty)
 		{
-			achievement = ((PlayGamesPlatform)Social.Active).GetAchievement(text);
+			achievement = ((PlayGamesPlatform)Social.Active).GetAchievement(campaignAchievementId);
 			if (!achievement.IsUnlocked)
 			{
-				int num3 = numCompletedLevels - achievement.CurrentSteps;
-				if (num3 > 0)
+				int gap = numCompletedLevels - achievement.CurrentSteps;
+				if (gap > 0)
 				{
-					PlayGamesPlatform.Instance.IncrementAchievement(text, num3, delegate
+					PlayGamesPlatform.Instance.IncrementAchievement(campaignAchievementId, gap, delegate
 					{
 					});
 				}
