@@ -79,20 +79,20 @@ public class Base : MonoBehaviour {
 		// A fallen player base means the round is lost; any other team's base falling means the
 		// level is won.
 		if(team == 1) {
-			GameObject game = Instantiate(Resources.Load<GameObject>("UI/Prefabs/Dialogs/DialogBaseCrashed"));
-			game.transform.parent = GameObject.Find("Canvas").transform;
-			game.transform.localScale = new Vector3(1, 1, 1);
-			game.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
-			game.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
-			game.GetComponent<DialogBaseCrashed>().init(battleController.cash);
+			GameObject dialog = Instantiate(Resources.Load<GameObject>("UI/Prefabs/Dialogs/DialogBaseCrashed"));
+			dialog.transform.parent = GameObject.Find("Canvas").transform;
+			dialog.transform.localScale = new Vector3(1, 1, 1);
+			dialog.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
+			dialog.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
+			dialog.GetComponent<DialogBaseCrashed>().init(battleController.cash);
 		} else {
-			GameObject game = Instantiate(Resources.Load<GameObject>("UI/Prefabs/Dialogs/DialogLevelCompleate"));
-			game.name = "DialogLevelCompleate";
-			game.transform.parent = GameObject.Find("Canvas").transform;
-			game.transform.localScale = new Vector3(1, 1, 1);
-			game.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
-			game.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
-			game.GetComponent<DialogLevelCompleate>().init(battleController.cash);
+			GameObject dialog = Instantiate(Resources.Load<GameObject>("UI/Prefabs/Dialogs/DialogLevelCompleate"));
+			dialog.name = "DialogLevelCompleate";
+			dialog.transform.parent = GameObject.Find("Canvas").transform;
+			dialog.transform.localScale = new Vector3(1, 1, 1);
+			dialog.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
+			dialog.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
+			dialog.GetComponent<DialogLevelCompleate>().init(battleController.cash);
 		}
 	}
 }

@@ -62,11 +62,11 @@ public class BattleController : MonoBehaviour {
 		// again.
 		if(isStartDialog) {
 			isActive = false;
-			GameObject game = Instantiate(Resources.Load<GameObject>("UI/Prefabs/Dialogs/DialogStart"));
-			game.transform.parent = GameObject.Find("Canvas").transform;
-			game.transform.localScale = new Vector3(1, 1, 1);
-			game.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
-			game.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
+			GameObject dialog = Instantiate(Resources.Load<GameObject>("UI/Prefabs/Dialogs/DialogStart"));
+			dialog.transform.parent = GameObject.Find("Canvas").transform;
+			dialog.transform.localScale = new Vector3(1, 1, 1);
+			dialog.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
+			dialog.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
 		}
 	}
 
@@ -191,11 +191,11 @@ public class BattleController : MonoBehaviour {
 		ClickSound.play();
 		Game.instance.GetComponent<AudioListener>().enabled = false;
 		Time.timeScale = 0;
-		GameObject game = Instantiate(Resources.Load<GameObject>("UI/Prefabs/Dialogs/DialogPause"));
-		game.transform.parent = GameObject.Find("Canvas").transform;
-		game.transform.localScale = new Vector3(1, 1, 1);
-		game.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
-		game.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
+		GameObject dialog = Instantiate(Resources.Load<GameObject>("UI/Prefabs/Dialogs/DialogPause"));
+		dialog.transform.parent = GameObject.Find("Canvas").transform;
+		dialog.transform.localScale = new Vector3(1, 1, 1);
+		dialog.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
+		dialog.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
 	}
 
 	public void onPlane() {
@@ -229,11 +229,11 @@ public class BattleController : MonoBehaviour {
 
 	private void onTimeOut() {
 		isActive = false;
-		GameObject game = Instantiate(Resources.Load<GameObject>("UI/Prefabs/Dialogs/DialogTimeOut"));
-		game.transform.parent = GameObject.Find("Canvas").transform;
-		game.transform.localScale = new Vector3(1, 1, 1);
-		game.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
-		game.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
-		game.GetComponent<DialogBaseCrashed>().init(cash);
+		GameObject dialog = Instantiate(Resources.Load<GameObject>("UI/Prefabs/Dialogs/DialogTimeOut"));
+		dialog.transform.parent = GameObject.Find("Canvas").transform;
+		dialog.transform.localScale = new Vector3(1, 1, 1);
+		dialog.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
+		dialog.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
+		dialog.GetComponent<DialogBaseCrashed>().init(cash);
 	}
 }
