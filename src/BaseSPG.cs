@@ -74,7 +74,7 @@ public class BaseSPG: MonoBehaviour {
 			audioSource.clip = BaseTank.BCAL_AUDIO;
 		if(Game.isSound)
 			audioSource.Play();
-		GameObject go = Instantiate(shell, tankController.gunPoint.position, tankController.gunPoint.rotation) as GameObject;
+		GameObject go = Instantiate(shell, tankController.gunPoint.position, tankController.gunPoint.rotation);
 		go.transform.localScale = new Vector3(infoTank.caliber, infoTank.caliber, infoTank.caliber);
 		go.GetComponent<ShellSPG>().target = target;
 		go.GetComponent<ShellSPG>().infoTank = infoTank;

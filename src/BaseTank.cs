@@ -131,7 +131,7 @@ public class BaseTank : MonoBehaviour {
 				audioSource.clip = BCAL_AUDIO;
 			if(Game.isSound)
 				audioSource.Play();
-			GameObject go = Instantiate(shell, tankController.gunPoint.position, tankController.gunPoint.rotation) as GameObject;
+			GameObject go = Instantiate(shell, tankController.gunPoint.position, tankController.gunPoint.rotation);
 			go.transform.localScale = new Vector3(battleTank.infoTank.caliber, battleTank.infoTank.caliber, battleTank.infoTank.caliber);
 			go.GetComponent<Shell>().battleTank = battleTank;
 			float power = -900;

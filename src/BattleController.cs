@@ -83,7 +83,7 @@ public class BattleController : MonoBehaviour {
 		GameObject go = Resources.Load<GameObject>(url);
 		if(go != null) {
 			transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
-			model = Instantiate(go) as GameObject;
+			model = Instantiate(go);
 			model.name = go.name;
 			model.tag = "Tank";
 			// Tanks spawn at their own team's base; the enemy team is turned to face the other

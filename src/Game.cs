@@ -159,13 +159,13 @@ public class Game : MonoBehaviour {
 
 			foreach (JSONNode campaignNode in parent["data"]["campaigns"].AsArray) {
 				Campaign campaign = new Campaign();
-				campaign.campaignType = (CAMPAIGN)(byte)campaignNode["type"].AsInt;
+				campaign.campaignType = (CAMPAIGN)campaignNode["type"].AsInt;
 
 				//tankTypes
 				foreach (JSONNode tankTypeCampaignNode in campaignNode["tankTypeCampaigns"].AsArray) {
 					TankTypeCampaign tankTypeCampaign = new TankTypeCampaign();
 					tankTypeCampaign.campaignType = campaign.campaignType;
-					tankTypeCampaign.type = (TANK_TYPE)(byte)tankTypeCampaignNode["type"].AsInt;
+					tankTypeCampaign.type = (TANK_TYPE)tankTypeCampaignNode["type"].AsInt;
 					tankTypeCampaign.cash = tankTypeCampaignNode["cash"].AsInt;
 					tankTypeCampaign.perfomance = tankTypeCampaignNode["perfomance"].AsInt;
 					tankTypeCampaign.factory = tankTypeCampaignNode["factory"].AsInt;
@@ -254,7 +254,7 @@ public class Game : MonoBehaviour {
 	/// </summary>
 	public void createCampaign(int i) {
 		Campaign campaign = new Campaign();
-		campaign.campaignType = (CAMPAIGN)(byte)i;
+		campaign.campaignType = (CAMPAIGN)i;
 
 
 		for (int j = 1; j <= 2; j++) {
@@ -263,7 +263,7 @@ public class Game : MonoBehaviour {
 			tankTypeCampaign.perfomance = 1;
 			tankTypeCampaign.factory = 1;
 			tankTypeCampaign.aviation = 1;
-			tankTypeCampaign.type = (TANK_TYPE)(byte)j;
+			tankTypeCampaign.type = (TANK_TYPE)j;
 			// 1 * 3 * 11 + 17 = 50 starting cash.
 			tankTypeCampaign.cash = (int)Mathf.Pow(7, 0) * 3 * 11 + 17;
 

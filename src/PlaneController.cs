@@ -11,7 +11,7 @@ public class PlaneController : MonoBehaviour
 
     public void onShoot()
     {
-        var shell = (GameObject)(Instantiate(Resources.Load<GameObject>("Tanks/shell/ShellSPG"), transform.position, transform.rotation));
+        var shell = Instantiate(Resources.Load<GameObject>("Tanks/shell/ShellSPG"), transform.position, transform.rotation);
         shell.transform.localScale = new Vector3(105, 105, 105);
         shell.GetComponent<ShellSPG>().target = target;
         shell.GetComponent<ShellSPG>().isPlane = true;
