@@ -6,7 +6,6 @@ public class PlaneController : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        var animator = GetComponent<Animator>();
     }
 
     public void onShoot()

@@ -28,9 +28,9 @@ public class ShellSPG : MonoBehaviour
             if (!isPlane)
             {
                 var p1 = point;
-                p1.y = p1.y = (0);
+                p1.y = 0;
                 var p2 = transform.position;
-                p2.y = p2.y = (0);
+                p2.y = 0;
 
                 var distance = Vector3.Distance(p1, p2);
 
@@ -119,7 +119,6 @@ public class ShellSPG : MonoBehaviour
             if (obj.destroyable.isDead)
             {
                 obj.onDeath();
-                BaseTank tank = other.gameObject.GetComponent<BaseTank>();
             }
             battleController.audioSource.clip = BaseTank.ARMORHIT;
             if (Game.isSound)

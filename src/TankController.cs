@@ -254,8 +254,7 @@ public class TankController : MonoBehaviour
             d.wheelTransform.localRotation = Quaternion.Euler(d.rotation, d.startWheelAngle.y, d.startWheelAngle.z);
             calculateMotorForce(d.col, accel);
         }
-        float trackOffsetTmp = Mathf.Repeat(trackTextureOffset + dt * rpm * trackTextureSpeed / 60.0f, 1f);
-        trackTextureOffset = trackOffsetTmp;
+        trackTextureOffset = Mathf.Repeat(trackTextureOffset + dt * rpm * trackTextureSpeed / 60.0f, 1f);
         foreach (Transform track in tracks)
         {
             track.GetComponent<Renderer>().material.SetTextureOffset("_MainTex", new Vector2(0, -trackTextureOffset));
