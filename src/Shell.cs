@@ -81,19 +81,19 @@ public class Shell : MonoBehaviour
     void OnTriggerEnter(Collider other)
     {
         var battleController = GameObject.Find("Canvas").GetComponent<BattleController>();
-        Base obj = other.gameObject.GetComponent<Base>();
-        if (obj != null)
+        Base hitBase = other.gameObject.GetComponent<Base>();
+        if (hitBase != null)
         {
-            if (obj.guiHPBar)
+            if (hitBase.guiHPBar)
             {
-                int damage = obj.destroyable.applyDamage(battleTank.damage + (int)(battleTank.damage * UnityEngine.Random.Range(-0.1f, 0.1f)));
+                int damage = hitBase.destroyable.applyDamage(battleTank.damage + (int)(battleTank.damage * UnityEngine.Random.Range(-0.1f, 0.1f)));
                 if (battleTank.team == 1)
                     battleController.cash += (int)(damage * 0.6f * Game.currentLevel);
-                obj.guiHPBar.hitDamage(damage);
+                hitBase.guiHPBar.hitDamage(damage);
             }
-            if (obj.destroyable.isDead)
+            if (hitBase.destroyable.isDead)
             {
-                obj.onDeath();
+                hitBase.onDeath();
             }
             battleController.audioSource.clip = BaseTank.ARMORHIT;
             if (Game.isSound)

@@ -62,8 +62,8 @@ public class ShellSPG : MonoBehaviour
                     }
                     else
                     {
-                        int dg = Game.getPlaneDamage(Game.CurrentTankTypeCampaign.aviation);
-                        damage = tank.battleTank.applyDamage(dg + (int)(dg * UnityEngine.Random.Range(-0.1f, 0.1f)));
+                        int planeDamage = Game.getPlaneDamage(Game.CurrentTankTypeCampaign.aviation);
+                        damage = tank.battleTank.applyDamage(planeDamage + (int)(planeDamage * UnityEngine.Random.Range(-0.1f, 0.1f)));
                     }
 
                     battleController.cash += (int)(damage * 1.6f * tank.battleTank.infoTank.level);
@@ -104,21 +104,21 @@ public class ShellSPG : MonoBehaviour
     void OnTriggerEnter(Collider other)
     {
         var battleController = GameObject.Find("Canvas").GetComponent<BattleController>();
-        Base obj = other.gameObject.GetComponent<Base>();
-        if (obj != null && isPlane)
+        Base hitBase = other.gameObject.GetComponent<Base>();
+        if (hitBase != null && isPlane)
         {
-            if (obj.guiHPBar)
+            if (hitBase.guiHPBar)
             {
                 int damage = 0;
-                    int dg = Game.getPlaneDamage(Game.CurrentTankTypeCampaign.aviation);
-                    damage = obj.destroyable.applyDamage(dg + (int)(dg * UnityEngine.Random.Range(-0.1f, 0.1f)));
+                    int planeDamage = Game.getPlaneDamage(Game.CurrentTankTypeCampaign.aviation);
+                    damage = hitBase.destroyable.applyDamage(planeDamage + (int)(planeDamage * UnityEngine.Random.Range(-0.1f, 0.1f)));
 
                     battleController.cash += (int)(damage * 0.8f * Game.currentLevel);
-                    obj.guiHPBar.hitDamage(damage);
+                    hitBase.guiHPBar.hitDamage(damage);
             }
-            if (obj.destroyable.isDead)
+            if (hitBase.destroyable.isDead)
             {
-                obj.onDeath();
+                hitBase.onDeath();
             }
             battleController.audioSource.clip = BaseTank.ARMORHIT;
             if (Game.isSound)
