@@ -102,12 +102,13 @@ public static class BattleHost {
 	public static void hit(GameObject shell, Transform target, BattleController bc) {
 		ShellSPG shellSPG = shell.GetComponent<ShellSPG>();
 		string from = shellSPG == null ? "A tank's shell" : (shellSPG.isPlane ? "The plane's bomb" : "An artillery shell");
+		Base hitBase = target == null ? null : target.GetComponent<Base>();
 		string to = target == null ? "the ground" : target.name;
-		if (target != null && target.GetComponent<Base>() != null) {
-			to = target.GetComponent<Base>().team == 1 ? "the player's base" : "the enemy base";
+		if (hitBase != null) {
+			to = hitBase.team == 1 ? "the player's base" : "the enemy base";
 		}
 		Debug.Log(from + " hits " + to);
-		if (target != null && target.GetComponent<Base>() != null) {
+		if (hitBase != null) {
 			shell.SendMessage("OnTriggerEnter", target.GetComponent<Collider>());
 		} else {
 			shell.SendMessage("OnCollisionEnter", new Collision(target != null ? target.gameObject : bc.map.gameObject));
